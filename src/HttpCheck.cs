@@ -372,11 +372,12 @@ namespace lorrevia.com.Bridge.Common
             catch (WebException e)
             {
                 // HttpWebRequest throws for 4xx and 5xx statuses; the response still comes with
-                // the exception and is disposed here. HttpStatus is not updated on this path.
+                // the exception and is disposed here.
                 if (e.Status == WebExceptionStatus.ProtocolError)
                 {
                     using (var Res = (HttpWebResponse)e.Response)
                     {
+                        HttpStatus = Res.StatusCode;
                         m_ResultMessage
                          = "Http Protocol Error" + Environment.NewLine
                            + "URL:" + this.m_URL4Display + Environment.NewLine
