@@ -292,8 +292,10 @@ namespace lorrevia.com.Bridge.Common
         public bool Check()
         {
             // -1 marks "no round trip measured"; it stays -1 on every failure path and on non-OK
-            // statuses.
+            // statuses. The status and redirect location of an earlier call are cleared too.
             m_RoundTripTime = -1;
+            HttpStatus = 0;
+            RedirectLocation = null;
 
             if (this.m_URL.Length == 0)
             {
@@ -307,27 +309,27 @@ namespace lorrevia.com.Bridge.Common
             m_WebProxyInfoBase.Refresh();
             WebReq.Proxy = m_WebProxyInfoBase.GetWebProxy();
 
-            WebReq.Timeout = this.m_TimeoutMilliseconds;
-
-            // A null host name keeps the Host header derived from the URL; a value sends that
-            // header instead, for example to reach a virtual host by IP.
-            if (m_HostName != null)
-            {
-                WebReq.Host = m_HostName;
-            }
-
-            // With no user agent given, the request is sent without a User-Agent header.
-            if(UserAgent != null)
-			{
-                WebReq.UserAgent = UserAgent;
-			}
-
-            WebReq.AllowAutoRedirect = AllowAutoRedirect;
-            WebReq.MaximumAutomaticRedirections = MaximumAutoRedirections;
-            WebReq.KeepAlive = KeepAlive;
-
             try
             {
+                WebReq.Timeout = this.m_TimeoutMilliseconds;
+
+                // A null host name keeps the Host header derived from the URL; a value sends that
+                // header instead, for example to reach a virtual host by IP.
+                if (m_HostName != null)
+                {
+                    WebReq.Host = m_HostName;
+                }
+
+                // With no user agent given, the request is sent without a User-Agent header.
+                if(UserAgent != null)
+				{
+                    WebReq.UserAgent = UserAgent;
+				}
+
+                WebReq.AllowAutoRedirect = AllowAutoRedirect;
+                WebReq.MaximumAutomaticRedirections = MaximumAutoRedirections;
+                WebReq.KeepAlive = KeepAlive;
+
                 // Timing starts before GetResponse, so the round trip covers connecting, any
                 // followed redirects and reading the response headers.
                 var startTimeUTCDateTime = UTCDateTime.NowDateTime;

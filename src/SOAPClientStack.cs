@@ -49,7 +49,7 @@ namespace lorrevia.com.Bridge.Common
         public static void ClearSOAPClient()
         {
             // Swaps in a new dictionary under the shared mutex. Clients returned later through
-            // SetSOAPClient then find no entry for their URL and throw KeyNotFoundException.
+            // SetSOAPClient then find no entry for their URL and are dropped.
             using (new WaitMutex(c_MutexString))
             {
                 //僕のインスタンスを初期化する。
@@ -69,26 +69,26 @@ namespace lorrevia.com.Bridge.Common
             // Keys are lower-cased, so URLs that differ only in case share one pool. The pool
             // itself keeps the casing of the first URL.
             var urlLower = inURL.ToLower();
-            //Ｐ．このURL用のスタックが存在するかどうかをチェック
-            if (!s_SOAPClientStackDictionary.ContainsKey(urlLower))
+            SOAPClientStack stack;
+            // The dictionary is read only under the mutex, so a concurrent Add or
+            // ClearSOAPClient cannot break the lookup.
+            //Ｐ．排他開始
+            using (new WaitMutex(c_MutexString))
             {
-                //Ｐ．排他開始
-                using (new WaitMutex(c_MutexString))
+                //Ｐ．このURL用のスタックが存在するかどうかをチェック(排他内)
+                if (!s_SOAPClientStackDictionary.ContainsKey(urlLower))
                 {
-                    //Ｐ．このURL用のスタックが存在するかどうかをチェック(排他内)
-                    if (!s_SOAPClientStackDictionary.ContainsKey(urlLower))
-                    {
-                        //Ｐ．このURL用のスタックを生成
-                        s_SOAPClientStackDictionary.Add(urlLower
-                            , new SOAPClientStack(inURL, inWebProxyInfo)
-                            );
-                    }
+                    //Ｐ．このURL用のスタックを生成
+                    s_SOAPClientStackDictionary.Add(urlLower
+                        , new SOAPClientStack(inURL, inWebProxyInfo)
+                        );
                 }
-                //Ｐ．排他終了
+                stack = s_SOAPClientStackDictionary[urlLower];
             }
+            //Ｐ．排他終了
 
             //Ｐ．このURL用のスタックに処理を渡す。
-            return s_SOAPClientStackDictionary[urlLower].GetSOAPClient_Instance(inCreateSOAPClientDelegate);
+            return stack.GetSOAPClient_Instance(inCreateSOAPClientDelegate);
         }
 
         /// <summary>
@@ -97,8 +97,19 @@ namespace lorrevia.com.Bridge.Common
         /// <param name="inSOAPClient">SOAPクライアント</param>
         public static void SetSOAPClient(SoapHttpClientProtocol inSOAPClient)
         {
+            SOAPClientStack stack;
+            using (new WaitMutex(c_MutexString))
+            {
+                s_SOAPClientStackDictionary.TryGetValue(inSOAPClient.Url.ToLower(), out stack);
+            }
+
+            // A client checked out before ClearSOAPClient has no stack any more and keeps the old
+            // proxy, so it is dropped.
             //Ｐ．このURL用のスタックに処理を渡す。
-            s_SOAPClientStackDictionary[inSOAPClient.Url.ToLower()].SetSOAPClient_Instance(inSOAPClient);
+            if (stack != null)
+            {
+                stack.SetSOAPClient_Instance(inSOAPClient);
+            }
         }
         #endregion
 

@@ -79,6 +79,11 @@ namespace lorrevia.com.Bridge.Common.Tests
             Assert.True(moved.RedirectOccurred);
             Assert.Equal("/ok", moved.RedirectLocation);
 
+            m_Listener.Stop();
+            Assert.False(moved.Check());
+            Assert.False(moved.RedirectOccurred);
+            Assert.Null(moved.RedirectLocation);
+
             var closed = new HttpCheck("http://127.0.0.1:" + freePort() + "/", 5000);
             Assert.False(closed.Check());
             Assert.StartsWith("Http Error", closed.ResultMessage);

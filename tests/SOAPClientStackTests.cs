@@ -39,7 +39,12 @@ namespace lorrevia.com.Bridge.Common.Tests
 
             SOAPClientStack.SetSOAPClient(client);
             new INIWebProxy().Save();
-            Assert.NotSame(client, SOAPClientStack.GetSOAPClient(create, url, info));
+            var checkedOut = SOAPClientStack.GetSOAPClient(create, url, info);
+            Assert.NotSame(client, checkedOut);
+
+            new INIWebProxy().Save();
+            SOAPClientStack.SetSOAPClient(checkedOut);
+            Assert.NotSame(checkedOut, SOAPClientStack.GetSOAPClient(create, url, info));
         }
     }
 }
