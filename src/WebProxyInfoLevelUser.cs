@@ -6,7 +6,7 @@ namespace lorrevia.com.Bridge.Common
     public class WebProxyInfoLevelUser : WebProxyInfoBase
     {
         private const string c_CryptoKey = "CRYPTO_KEY_PLACEHOLDER";
-        private string c_RegKey = "WebProxyInfo";
+        private const string c_RegKey = "WebProxyInfo";
 
         /// <summary>
         /// このクラスの新しいインスタンスを初期化します。
@@ -43,8 +43,7 @@ namespace lorrevia.com.Bridge.Common
                 // The whole encoded field list, password included, is encrypted as one string
                 // before it goes to the registry.
                 var crypto = new CryptoP1(c_CryptoKey);
-                var encodeString = base.EncodeString;
-                return crypto.Encode(encodeString);
+                return crypto.Encode(base.EncodeString);
             }
             set
             {
