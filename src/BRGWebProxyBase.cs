@@ -1,5 +1,3 @@
-using lorrevia.com.Bridge.Common;
-
 namespace lorrevia.com.Bridge.Common
 {
     public abstract class BRGWebProxyBase : DisposeBase

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Web.Services;
 using System.Web.Services.Protocols;
 
 namespace lorrevia.com.Bridge.Common
