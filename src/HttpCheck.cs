@@ -360,8 +360,7 @@ namespace lorrevia.com.Bridge.Common
                     var endTimeUTCDateTime = UTCDateTime.NowDateTime;
                     // Example: a start of 10:00:00.100 and an end of 10:00:00.350 give a
                     // RoundTripTime of 250 ms.
-                    var span = endTimeUTCDateTime.DateTime - startTimeUTCDateTime.DateTime;
-                    m_RoundTripTime = span.TotalMilliseconds;
+                    m_RoundTripTime = (endTimeUTCDateTime.DateTime - startTimeUTCDateTime.DateTime).TotalMilliseconds;
 
 
                     m_ResultMessage
